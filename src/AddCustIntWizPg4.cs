@@ -1,0 +1,82 @@
+using System;
+using System.Drawing;
+using System.Collections;
+using System.Windows.Forms;
+using System.IO;
+using System.Web;
+
+using Crownwood.Magic.Controls;
+
+namespace AddNewIntercepts
+{
+	/// <summary>
+	/// Summary description for Wizard_AddCustomInterceptPg4.
+	/// </summary>
+	public class AddCustIntWizPg4 : WizardPage
+	{
+		private System.Collections.Hashtable projectsTable;
+		private System.Collections.Hashtable projectsLocations;
+
+		/// <summary>
+		/// Kept with a trailing separator so folder names can be appended directly.
+		/// </summary>
+		private string projectsPath;
+
+		private System.Windows.Forms.GroupBox grpMain;
+		private System.Windows.Forms.RichTextBox rtbDetails;
+
+		public System.Collections.Hashtable ProjectsTable
+		{
+			set
+			{
+				projectsTable = value;
+			}
+		}
+
+		public System.Collections.Hashtable ProjectsLocations
+		{
+			set
+			{
+				projectsLocations = value;
+			}
+		}
+
+		/// <summary>
+		/// Adds a trailing separator if missing, e.g. "C:\out" becomes "C:\out\".
+		/// </summary>
+		public string ProjectsPath
+		{
+			set
+			{
+				if(!value.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+				{
+					value += System.IO.Path.DirectorySeparatorChar.ToString();
+				}
+				projectsPath = value;
+			}
+		}
+
+		private void setRtbTextStyle(float newFontSize, System.Drawing.FontStyle newFontStyle, System.Drawing.Color newFontColor)
+		{
+			Font tempFont;
+			// A size of zero resets the selection to the box's own font and colour instead of
+			// applying the given style.
+			if(newFontSize == 0)
+			{
+				this.rtbDetails.SelectionFont = rtbDetails.Font;
+
+				Color tempColor = rtbDetails.ForeColor;
+				this.rtbDetails.SelectionColor = tempColor;
+				return;
+			}
+			
+			// Set the new font and color
+			tempFont = new Font(rtbDetails.Font.FontFamily, newFontSize, newFontStyle);
+			
+			if(tempFont != null)
+				this.rtbDetails.SelectionFont = tempFont;
+			
+			this.rtbDetails.SelectionColor = newFontColor;
+		}
+	}
+}
