@@ -37,6 +37,19 @@ namespace AddNewIntercepts
 		
 		private FunctionDatabase.InterceptedFunctionDB nativeInterceptedFunctionDB;
 
+		public AddCustIntWizPg3()
+		{
+			this.rtbDetails = new RichTextBox { Name = "rtbDetails", ReadOnly = true, Dock = DockStyle.Fill };
+			this.grpMain = new GroupBox { Text = "Projects", Dock = DockStyle.Fill };
+			this.lblProgress = new Label { Dock = DockStyle.Bottom };
+			this.grpMain.Controls.Add(this.rtbDetails);
+			this.Controls.Add(this.grpMain);
+			this.Controls.Add(this.lblProgress);
+			string folder = AppDomain.CurrentDomain.BaseDirectory;
+			this.nativeInterceptedFunctionDB = new InterceptedFunctionDB(Path.Combine(folder, "functions.xml"));
+			this.dotNetInterceptedFunctionDB = new InterceptedFunctionDB(Path.Combine(folder, "dotnetfunctions.xml"));
+		}
+
 		public System.Collections.Hashtable ProjectsTable
 		{
 			get
@@ -165,6 +178,88 @@ namespace AddNewIntercepts
 				retArray.Add(tempInfo.selectedDefinition);
 			}
 			return retArray;
+		}
+
+		/// <summary>
+		/// "demo.dll" gives "demoReplacement.dll".
+		/// </summary>
+		private string getDefaultReplacementLibraryName(string originalName)
+		{
+			return System.IO.Path.GetFileNameWithoutExtension(originalName) + "Replacement.dll";
+		}
+
+		/// <summary>
+		/// Named after the project's folder: ".../demo1/" gives "demo1.dll".
+		/// </summary>
+		internal static string getReplacementLibrary(string location)
+		{
+			return System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(location)) + ".dll";
+		}
+
+		private string getLocation(string projectID)
+		{
+			return (string)this.projectsLocations[projectID.Trim()];
+		}
+
+		private ArrayList getFunctions(string projectID)
+		{
+			return this.getInterceptedFunctionArray((ArrayList)this.projectsTable[projectID]);
+		}
+
+		internal void showProjects()
+		{
+			this.assignDirectoryLocations();
+			this.rtbDetails.Clear();
+			foreach(string projectID in this.projectsTable.Keys)
+			{
+				this.setRtbTextStyle(10, FontStyle.Bold, Color.DarkBlue);
+				this.rtbDetails.AppendText(this.getLocation(projectID) + "\n");
+				this.setRtbTextStyle(0, FontStyle.Regular, Color.Black);
+				this.rtbDetails.AppendText("Original library: " + projectID + "\nReplacement library: " + getReplacementLibrary(this.getLocation(projectID)) + "\n");
+				foreach(InterceptedFunction function in this.getFunctions(projectID))
+					this.rtbDetails.AppendText("    " + function + "\n");
+			}
+		}
+
+		/// <summary>
+		/// Writes each project's C++ source: per function, an export that calls the original.
+		/// </summary>
+		public void generateCode()
+		{
+			foreach(string projectID in this.projectsTable.Keys)
+			{
+				string location = this.getLocation(projectID);
+				this.Invoke(new Action<string>(this.setProgressText), "Writing " + location);
+				Directory.CreateDirectory(location);
+				using(StreamWriter code = new StreamWriter(location + Path.ChangeExtension(getReplacementLibrary(location), ".cpp")))
+				{
+					code.WriteLine("#include <windows.h>");
+					foreach(InterceptedFunction function in this.getFunctions(projectID))
+						code.WriteLine("\nextern \"C\" __declspec(dllexport) {0} {1}({2})\n{{\n\ttypedef {0} (*original)({2});\n\toriginal function = (original)GetProcAddress(LoadLibraryA(\"{3}\"), \"{1}\");\n\treturn function({4});\n}}",
+							function.ReturnType, function.Name, function.Parameters, projectID, function.GetArguments());
+				}
+			}
+		}
+
+		public void updateHolodeckDatabase()
+		{
+			foreach(string projectID in this.projectsTable.Keys)
+			{
+				foreach(InterceptedFunction function in this.getFunctions(projectID))
+				{
+					function.ReplacementDll = getReplacementLibrary(this.getLocation(projectID));
+					this.nativeInterceptedFunctionDB.Functions.Add(function);
+				}
+			}
+			this.nativeInterceptedFunctionDB.Save();
+		}
+
+		public void updateReplacementReference()
+		{
+			RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\AddNewIntercepts\ReplacementLibraries");
+			foreach(string projectID in this.projectsTable.Keys)
+				key.SetValue(getReplacementLibrary(this.getLocation(projectID)), projectID);
+			key.Close();
 		}
 	}
 }

@@ -25,6 +25,14 @@ namespace AddNewIntercepts
 		private System.Windows.Forms.GroupBox grpMain;
 		private System.Windows.Forms.RichTextBox rtbDetails;
 
+		public AddCustIntWizPg4()
+		{
+			this.rtbDetails = new RichTextBox { Name = "rtbDetails", ReadOnly = true, Dock = DockStyle.Fill };
+			this.grpMain = new GroupBox { Text = "Results", Dock = DockStyle.Fill };
+			this.grpMain.Controls.Add(this.rtbDetails);
+			this.Controls.Add(this.grpMain);
+		}
+
 		public System.Collections.Hashtable ProjectsTable
 		{
 			set
@@ -77,6 +85,25 @@ namespace AddNewIntercepts
 				this.rtbDetails.SelectionFont = tempFont;
 			
 			this.rtbDetails.SelectionColor = newFontColor;
+		}
+
+		internal void showResults(bool createSuccess)
+		{
+			this.rtbDetails.Clear();
+			if(!createSuccess)
+			{
+				this.rtbDetails.AppendText("The projects were not generated.");
+				return;
+			}
+			this.rtbDetails.AppendText("Generated in " + this.projectsPath + "\n");
+			foreach(string projectID in this.projectsTable.Keys)
+			{
+				string location = (string)this.projectsLocations[projectID.Trim()];
+				this.setRtbTextStyle(10, FontStyle.Bold, Color.DarkBlue);
+				this.rtbDetails.AppendText(AddCustIntWizPg3.getReplacementLibrary(location) + "\n");
+				this.setRtbTextStyle(0, FontStyle.Regular, Color.Black);
+				this.rtbDetails.AppendText("    " + location + "\n");
+			}
 		}
 	}
 }

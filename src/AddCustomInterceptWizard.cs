@@ -12,6 +12,17 @@ namespace AddNewIntercepts
 	{
 		protected AddCustomInterceptWizardControl	wizardControl;
 		protected string							originalTitle;
+
+		public AddCustomInterceptWizard()
+		{
+			this.wizardControl = new AddCustomInterceptWizardControl { Dock = DockStyle.Fill };
+			this.wizardControl.CancelClick += this.onCancelClicked;
+			this.wizardControl.FinishClick += this.onFinishClicked;
+			this.Controls.Add(this.wizardControl);
+			this.Text = "Add New Intercepts";
+			this.ClientSize = new System.Drawing.Size(480, 360);
+		}
+
 		protected void onControlPageLeave(WizardPage wp, WizardControl wc) 
 		{
 		}

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.ComponentModel;
 using System.Windows.Forms;
 using Crownwood.Magic.Controls;
 using System.Threading;
@@ -36,8 +38,61 @@ namespace AddNewIntercepts
         // End of Instance Variables
         #endregion
         #region Wizard Methods
+			public AddCustomInterceptWizardControl()
+			{
+				this.addCustIntPg1 = new AddCustIntWizPg1(this);
+				this.addCustIntPg2 = new AddCustIntWizPg2();
+				this.addCustIntPg3 = new AddCustIntWizPg3();
+				this.addCustIntPg4 = new AddCustIntWizPg4();
+				this.WizardPages.AddRange(new WizardPage[] { addCustIntPg1, addCustIntPg2, addCustIntPg3, addCustIntPg4 });
+				this.WizardPageEnter += this.onPageEnter;
+				this.WizardPageLeave += this.onPageLeave;
+				this.NextClick += this.onNextClick;
+			}
+
+			protected void onPageEnter(WizardPage wp, WizardControl wc)
+			{
+				this.currentWP = wp;
+				if(wp == this.addCustIntPg3)
+					this.addCustIntPg3.showProjects();
+				if(wp == this.addCustIntPg4)
+					this.addCustIntPg4.showResults(this.createSuccess);
+			}
+
+			/// <summary>
+			/// Leaving page 1 hands its choices to page 2, and to page 3 grouped by original library.
+			/// </summary>
             protected void onPageLeave(WizardPage wp, WizardControl wc)
             {
+				if(wp != this.addCustIntPg1)
+					return;
+				ArrayList selectedFunctions = this.addCustIntPg1.SelectedFunctions;
+				Hashtable projectsTable = new Hashtable();
+				foreach(functionInformation information in selectedFunctions)
+				{
+					string library = information.selectedDefinition.OriginalDll;
+					if(!projectsTable.Contains(library))
+						projectsTable.Add(library, new ArrayList());
+					((ArrayList)projectsTable[library]).Add(information);
+				}
+				this.addCustIntPg2.SelectedFunctions = selectedFunctions;
+				this.addCustIntPg3.ProjectsTable = projectsTable;
+				this.addCustIntPg3.ProjectPath = this.ProjectPath;
+				this.addCustIntPg4.ProjectsPath = this.ProjectPath;
+            }
+
+			/// <summary>
+			/// Next on page 3 builds the projects, starting once the wait dialog has loaded to close it.
+			/// </summary>
+			protected void onNextClick(object sender, CancelEventArgs e)
+			{
+				if(this.currentWP != this.addCustIntPg3)
+					return;
+				this.waitDialog = new WaitDialog("Generating the projects...");
+				this.waitDialog.Cancel += this.waitDialogCancelEventHandlerFunc;
+				this.builderThread = new Thread(this.BuildProjectsThread);
+				this.waitDialog.Load += delegate { this.builderThread.Start(); };
+				this.waitDialog.ShowDialog();
             }
 
             protected void onFinishClick(Object sender, System.EventArgs e)
