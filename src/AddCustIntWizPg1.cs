@@ -32,7 +32,7 @@ namespace AddNewIntercepts
 			Button btnBrowse = new Button { Text = "...", Bounds = new Rectangle(430, 69, 30, 22) };
 			btnBrowse.Click += delegate
 			{
-				OpenFileDialog dialog = new OpenFileDialog { Filter = "C headers (*.h)|*.h|All files|*.*" };
+				OpenFileDialog dialog = new OpenFileDialog();
 				if(dialog.ShowDialog() == DialogResult.OK)
 					this.txtHeader.Text = dialog.FileName;
 			};

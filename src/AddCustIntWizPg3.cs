@@ -150,9 +150,8 @@ namespace AddNewIntercepts
 					directoryPath = this.projectPath + directoryPathCopy;
 				}
 
-				// Reserved without ".dll", while the loop checks with ".dll" added, so this entry
-				// does not match that test.
-				reservedNames.Add(directoryPathCopy.ToLower());
+				// Reserved with ".dll", as the loop tests it.
+				reservedNames.Add(directoryPathCopy.ToLower() + ".dll");
 
 				// Keyed by the trimmed project ID; Hashtable.Add throws if two IDs are equal after
 				// trimming.
@@ -208,6 +207,7 @@ namespace AddNewIntercepts
 
 		internal void showProjects()
 		{
+			this.reservedNames = null;
 			this.assignDirectoryLocations();
 			this.rtbDetails.Clear();
 			foreach(string projectID in this.projectsTable.Keys)

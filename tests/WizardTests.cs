@@ -99,11 +99,12 @@ public class WizardTests
 		run(delegate(Form form)
 		{
 			Directory.CreateDirectory(toPage3(form) + "/demoReplacement1");
+			((AddCustIntWizPg3)find(form, "rtbDetails").Parent.Parent).ProjectsTable.Add("demo.exe", new System.Collections.ArrayList());
 			click(form, "< Back");
 			click(form, "Next >");
 			page3 = find(form, "rtbDetails").Text;
 		}, "<ArrayOfInterceptedFunction><InterceptedFunction><ReplacementDll>demoReplacement.dll</ReplacementDll></InterceptedFunction></ArrayOfInterceptedFunction>");
-		Assert.Contains("Replacement library: demoReplacement2.dll", page3);
+		Assert.Contains("Replacement library: demoReplacement3.dll", page3);
 	}
 
 	[Fact]
