@@ -99,8 +99,7 @@ namespace AddNewIntercepts
 			{
 				this.rtbDetails.SelectionFont = rtbDetails.Font;
 
-				Color tempColor = rtbDetails.ForeColor;
-				this.rtbDetails.SelectionColor = tempColor;
+				this.rtbDetails.SelectionColor = rtbDetails.ForeColor;
 				return;
 			}
 			
@@ -125,7 +124,7 @@ namespace AddNewIntercepts
 			// Buid the list of reserved directory names
 			if(reservedNames == null)
 			{
-				reservedNames = new ArrayList((nativeInterceptedFunctionDB.GetReplacementDLLArray()).Count + (dotNetInterceptedFunctionDB.GetReplacementDLLArray()).Count);
+				reservedNames = new ArrayList(nativeInterceptedFunctionDB.GetReplacementDLLArray().Count + dotNetInterceptedFunctionDB.GetReplacementDLLArray().Count);
 				for(int i = 0; i < dotNetInterceptedFunctionDB.GetReplacementDLLArray().Count; i++)
 					reservedNames.Add(((string)dotNetInterceptedFunctionDB.GetReplacementDLLArray()[i]).ToLower());
 				

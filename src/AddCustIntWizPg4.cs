@@ -73,8 +73,7 @@ namespace AddNewIntercepts
 			{
 				this.rtbDetails.SelectionFont = rtbDetails.Font;
 
-				Color tempColor = rtbDetails.ForeColor;
-				this.rtbDetails.SelectionColor = tempColor;
+				this.rtbDetails.SelectionColor = rtbDetails.ForeColor;
 				return;
 			}
 			
