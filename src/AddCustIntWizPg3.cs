@@ -119,7 +119,7 @@ namespace AddNewIntercepts
 		/// </summary>
 		private void assignDirectoryLocations()
 		{
-			string directoryPathCopy;
+			string directoryName;
 
 			// Buid the list of reserved directory names
 			if(reservedNames == null)
@@ -135,22 +135,22 @@ namespace AddNewIntercepts
 			this.projectsLocations = new System.Collections.Hashtable();
 			foreach(object tempProjectID in projectsTable.Keys)
 			{
-				string toBeReplacedName = System.IO.Path.GetFileNameWithoutExtension(
+				string baseName = System.IO.Path.GetFileNameWithoutExtension(
 					getDefaultReplacementLibraryName(tempProjectID.ToString().Trim()));
-				directoryPathCopy = toBeReplacedName;
-				string directoryPath = projectPath + toBeReplacedName;
+				directoryName = baseName;
+				string directoryPath = projectPath + baseName;
 				int cnt = 0;
 				// Appends a counter until the name is free: if "foo" is taken, tries "foo1", then
 				// "foo2", and so on.
-				while(Directory.Exists(directoryPath) || this.reservedNames.Contains(directoryPathCopy.ToLower() + ".dll"))
+				while(Directory.Exists(directoryPath) || this.reservedNames.Contains(directoryName.ToLower() + ".dll"))
 				{
 					cnt++;
-					directoryPathCopy = toBeReplacedName + cnt.ToString();
-					directoryPath = this.projectPath + directoryPathCopy;
+					directoryName = baseName + cnt.ToString();
+					directoryPath = this.projectPath + directoryName;
 				}
 
 				// Reserved with ".dll", as the loop tests it.
-				reservedNames.Add(directoryPathCopy.ToLower() + ".dll");
+				reservedNames.Add(directoryName.ToLower() + ".dll");
 
 				// Keyed by the trimmed project ID; Hashtable.Add throws if two IDs are equal after
 				// trimming.
